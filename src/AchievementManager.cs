@@ -154,5 +154,6 @@ public class AchievementManager : MonoBehaviour {
 	/// Triggers Sound for Button
 	/// </summary>
 	public void ButtonSFX() {
+		AudioSource.PlayClipAtPoint(audclip_SFX, transform.position);
 	}
 }

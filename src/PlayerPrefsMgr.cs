@@ -45,9 +45,9 @@ class PlayerPrefsMgr
     #region Game Functions
     public GameMgr.GameplayMode GameplayMode
     {
-        // A stored 1 means ROTATE. A missing key or any other value means SWIPE.
-        get { return (PlayerPrefs.GetInt(GAME + GAMEPLAY_MODE, FALSE) == TRUE) ? GameMgr.GameplayMode.ROTATE : GameMgr.GameplayMode.SWIPE; }
-        set { PlayerPrefs.SetInt(GAME + GAMEPLAY_MODE, (value == GameMgr.GameplayMode.ROTATE) ? TRUE : FALSE); }
+        // A stored 1 means LINE_RESETS. A missing key or any other value means LINE_PERSISTS.
+        get { return (PlayerPrefs.GetInt(GAME + GAMEPLAY_MODE, FALSE) == TRUE) ? GameMgr.GameplayMode.LINE_RESETS : GameMgr.GameplayMode.LINE_PERSISTS; }
+        set { PlayerPrefs.SetInt(GAME + GAMEPLAY_MODE, (value == GameMgr.GameplayMode.LINE_RESETS) ? TRUE : FALSE); }
     }
 
     public bool isSFXMute

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The camera that draws a UI panel.
+/// </summary>
+public class UICamera : MonoBehaviour
+{
+}
