@@ -121,7 +121,7 @@ public class Player
             TextMesh text = o.GetComponent<TextMesh>();
             UIButton button = o.GetComponent<UIButton>();
             m_output.WriteLine("  " + o.name
-                + (text != null && text.text != string.Empty ? " \"" + text.text.Replace("\n", string.Empty) + "\"" : string.Empty)
+                + (text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text.Replace("\n", string.Empty) + "\"" : string.Empty)
                 + (o.renderer.Shows != string.Empty ? " [" + o.renderer.Shows + "]" : string.Empty)
                 + (button != null && !button.enabled ? " (disabled)" : string.Empty));
         }
@@ -216,6 +216,7 @@ public class Player
         achievementManager.m_CAMERA = camera.AddComponent<UICamera>();
         var group = new GameObject("ACH_GROUP");
         group.transform.parent = manager.transform;
+        group.transform.localPosition = Vector3.zero;
         achievementManager.m_GROUP = group.AddComponent<UIGroup>();
         achievementManager.m_EXIT = Button("ACH_Exit", group.transform, 0.75f, 1.45f).GetComponent<UIButton>();
         var backdrop = new GameObject("ACH_BG");

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static string pendingLevel;
-        internal static int frame;
+        internal static int frame, bootFrame;
         internal static readonly List<Touch> touches = new List<Touch>();
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static readonly List<GameObject> taps = new List<GameObject>();
@@ -41,13 +41,13 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(o => !o.destroyed); } }
 
-        /// <summary>Clears everything, even what DontDestroyOnLoad kept, and opens the first scene.</summary>
+        /// <summary>Clears everything, even what DontDestroyOnLoad kept, and opens the first scene; the clock starts again, the frame count goes on.</summary>
         public static void Boot(string scene)
         {
             foreach (GameObject o in objects.ToList()) DestroyNow(o);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
             touches.Clear(); keysDown.Clear(); taps.Clear(); GuiLabels.Clear();
-            pendingLevel = null; frame = 0; QuitRequested = false; Activity.Current = new Activity();
+            pendingLevel = null; bootFrame = frame; QuitRequested = false; Activity.Current = new Activity();
             Application.loadedLevelName = scene;
             SceneSetup(scene);
         }
@@ -179,7 +179,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get { return Engine.frame * Engine.FrameTime; } }
+        public static float time { get { return (Engine.frame - Engine.bootFrame) * Engine.FrameTime; } }
         public static float deltaTime { get { return Engine.FrameTime; } }
         public static int frameCount { get { return Engine.frame; } }
     }
