@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,10 +12,10 @@ class Session
     readonly StringWriter m_output = new StringWriter();
     public readonly Player player;
 
-    public Session(string lang = "C", Action<PlayerPrefsMgr> saved = null)
+    public Session(string lang = "C", Action<PlayerPrefsMgr> saved = null, bool nextRun = false)
     {
         Environment.SetEnvironmentVariable("LANG", lang);
-        PlayerPrefs.DeleteAll();
+        if (!nextRun) PlayerPrefs.DeleteAll();
         saved?.Invoke(new PlayerPrefsMgr());
         Engine.Log = TextWriter.Null;
         player = new Player(m_output);
@@ -37,4 +38,30 @@ class Session
         session.Run("wait 3");
         return session;
     }
+
+    /// <summary>Opens a level from Level Select, as a player does, with the tutorial seen and the level unlocked.</summary>
+    public static Session InLevel(int world, int level, Action<PlayerPrefsMgr> saved = null)
+    {
+        var session = AtMainMenu(saved: prefs =>
+        {
+            prefs.isTutorialDone = true;
+            prefs.SetLevelIsLocked(1, world, level, false);
+            saved?.Invoke(prefs);
+        });
+        session.Run("click Play Button");
+        for (int page = 1; page < world; page++) session.Run("click Next Page Button");
+        session.Run("click Level Button " + world + "-" + level, "wait 1");
+        return session;
+    }
+
+    /// <summary>The drag through a level's dots that solves it (tests/solutions.txt).</summary>
+    public static string Solution(int world, int level)
+    {
+        string line = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "solutions.txt")).First(l => l.StartsWith(world + "-" + level + ":"));
+        return "drag " + string.Join(" > ", line.Split(':')[1].Split('>').Select(dot => "Node " + dot.Trim()));
+    }
+
+    public static Puzzle Puzzle { get { return Engine.SceneObjects.Select(o => o.GetComponent<Puzzle>()).First(p => p != null); } }
+
+    public static string Text(int index) { return Game.GetLocalizationManager().GetString(index); }
 }
