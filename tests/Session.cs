@@ -24,10 +24,13 @@ class Session
     /// <summary>Runs the commands and gives what they printed.</summary>
     public string Run(params string[] commands)
     {
-        m_output.GetStringBuilder().Clear();
+        int start = Printed.Length;
         foreach (string command in commands) player.Run(command);
-        return m_output.ToString();
+        return Printed.Substring(start);
     }
+
+    /// <summary>All that the game printed since it booted.</summary>
+    public string Printed { get { return m_output.ToString(); } }
 
     /// <summary>The screen as "show" prints it.</summary>
     public string Screen() { return Run("show"); }
