@@ -27,8 +27,6 @@ namespace UnityEngine
         {
             get { return m_material == null ? string.Empty : m_material.mainTexture != null ? m_material.mainTexture.name : m_material.name; }
         }
-
-        public Color ShownColor { get { return m_material == null ? Color.white : m_material.color; } }
     }
 
     public class LineRenderer : Renderer
@@ -138,7 +136,11 @@ namespace UnityEngine
         public bool playOnAwake = true, loop, mute;
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
+        public void Play()
+        {
+            isPlaying = clip != null;
+            if (isPlaying && !mute) Engine.PlayedClips.Add(clip.name);
+        }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {

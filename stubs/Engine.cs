@@ -30,6 +30,8 @@ namespace UnityEngine
         public static TextWriter Log = Console.Error;
         public static bool QuitRequested { get; internal set; }
         public static readonly List<string> GuiLabels = new List<string>();
+        /// <summary>The clips played since the boot, by name: what the player would hear.</summary>
+        public static readonly List<string> PlayedClips = new List<string>();
         public const float FrameTime = 1f / 30f;
 
         /// <summary>Turned edge-on to the cameras (an x or y turn of 90 degrees): neither seen nor hit.</summary>
@@ -46,7 +48,7 @@ namespace UnityEngine
         {
             foreach (GameObject o in objects.ToList()) DestroyNow(o);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
-            touches.Clear(); keysDown.Clear(); taps.Clear(); GuiLabels.Clear();
+            touches.Clear(); keysDown.Clear(); taps.Clear(); GuiLabels.Clear(); PlayedClips.Clear();
             pendingLevel = null; bootFrame = frame; QuitRequested = false; Activity.Current = new Activity();
             Application.loadedLevelName = scene;
             SceneSetup(scene);

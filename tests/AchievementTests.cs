@@ -98,6 +98,7 @@ public class AchievementTests
         Assert.DoesNotContain("Title[9]", rows);
         Assert.Contains("Title[9]", game.Run("drag 160,10 > 160,470", "drag 160,10 > 160,470", "show"));
         Assert.StartsWith("Main Menu\n", game.Run("click ACH_Exit", "show"));
+        Assert.Contains("Button Click", Engine.PlayedClips);
     }
 
     [Fact]

@@ -11,6 +11,7 @@ public class LevelSelectTests
         Assert.Contains("  Level Button 1-1\n", screen);
         Assert.Contains("  Level Button 1-2\n", screen);
         Assert.Contains("  Level Button 1-3 (disabled)\n", screen);
+        Assert.StartsWith("Level Select\n", game.Run("click Level Button 1-3", "show"));
     }
 
     [Fact]

@@ -123,6 +123,15 @@ public class OptionsTests
     }
 
     [Fact]
+    public void DotsSoundTheirClipsInTurnUnlessSoundIsMuted()
+    {
+        Session.InLevel(1, 1).Run(Session.Solution(1, 1));
+        Assert.Equal(new[] { "1", "2", "3" }, Engine.PlayedClips);
+        Session.InLevel(1, 1, prefs => prefs.isSFXMute = true).Run(Session.Solution(1, 1));
+        Assert.Empty(Engine.PlayedClips);
+    }
+
+    [Fact]
     public void GameplayModeToggleSwitchesBetweenLineResetsAndLinePersists()
     {
         var game = Session.AtMainMenu();
