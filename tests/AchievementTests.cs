@@ -4,16 +4,17 @@ using Xunit;
 
 public class AchievementTests
 {
-    const string HALL = "game hall achievement com.teldetra.games.crayonpuzzles_";
+    /// <summary>What the game hall prints for an achievement: its id (the game's package name, "_", the number) and data.</summary>
+    static string Submitted(int id, string name) { return "_" + id + " (" + name + ", " + id + ")"; }
 
     [Fact]
     public void SpeedAchievementsUnlockOnceWithTheirPopUpAndSubmission()
     {
         var game = Session.InLevel(1, 1);
         string solved = game.Run(Session.Solution(1, 1), "wait 1", "show");
-        Assert.Contains(HALL + "1 (Quick eye, 1)", solved);
-        Assert.Contains(HALL + "2 (Quick mind, 2)", solved);
-        Assert.Contains(HALL + "3 (Quick hand, 3)", solved);
+        Assert.Contains(Submitted(1, "Quick eye"), solved);
+        Assert.Contains(Submitted(2, "Quick mind"), solved);
+        Assert.Contains(Submitted(3, "Quick hand"), solved);
         Assert.Contains("Achievement Text \"" + Session.Text(12) + "\"", solved);
         Assert.Contains("Achievement Icon [quickEye]", solved);
         Assert.Contains("Achievement Text \"" + Session.Text(13) + "\"", game.Run("wait 4", "show"));
@@ -21,15 +22,15 @@ public class AchievementTests
         Assert.False(prefs.GetAchievementIsLocked(1) || prefs.GetAchievementIsLocked(2) || prefs.GetAchievementIsLocked(3));
 
         string again = game.Run("click Next Level Button", Session.Solution(1, 2));
-        Assert.DoesNotContain(HALL, again);
+        Assert.DoesNotContain("game hall achievement", again);
     }
 
     [Fact]
     public void SolverAchievementsFollowTheUnlockedWorlds()
     {
         string second = Session.InLevel(2, 1).Printed;
-        Assert.Contains(HALL + "4 (junior solver, 4)", second);
-        Assert.DoesNotContain(HALL + "5", second);
+        Assert.Contains(Submitted(4, "junior solver"), second);
+        Assert.DoesNotContain("_5 (", second);
         string fourth = Session.InLevel(1, 1, prefs =>
         {
             prefs.SetLevelIsLocked(1, 2, 1, false);
@@ -38,7 +39,7 @@ public class AchievementTests
         }).Printed;
         Assert.Equal(new[] { "4", "5", "6" }, new PlayerPrefsMgr().GetAllAchievementsIsLocked()
             .Select((locked, id) => (locked, id)).Where(a => a.id > 0 && !a.locked).Select(a => a.id.ToString()));
-        Assert.Contains(HALL + "6 (expert solver, 6)", fourth);
+        Assert.Contains(Submitted(6, "expert solver"), fourth);
     }
 
     [Fact]
@@ -46,10 +47,10 @@ public class AchievementTests
     {
         var game = Session.InLevel(1, 1, prefs => prefs.GameplayMode = GameMgr.GameplayMode.LINE_RESETS);
         string tries = game.Run(Enumerable.Repeat("drag Node A > Node B", 10).ToArray());
-        Assert.Contains(HALL + "7 (humble, 7)", tries);
-        Assert.DoesNotContain(HALL + "8", tries);
-        Assert.Contains(HALL + "8 (motivated, 8)", game.Run(Enumerable.Repeat("drag Node A > Node B", 10).ToArray()));
-        Assert.Contains(HALL + "9 (determined, 9)", game.Run(Enumerable.Repeat("drag Node A > Node B", 10).ToArray()));
+        Assert.Contains(Submitted(7, "humble"), tries);
+        Assert.DoesNotContain("_8 (", tries);
+        Assert.Contains(Submitted(8, "motivated"), game.Run(Enumerable.Repeat("drag Node A > Node B", 10).ToArray()));
+        Assert.Contains(Submitted(9, "determined"), game.Run(Enumerable.Repeat("drag Node A > Node B", 10).ToArray()));
     }
 
     [Fact]
@@ -59,14 +60,14 @@ public class AchievementTests
         {
             for (int level = 1; level <= 3; level++) prefs.SetLevelPlaythrough(1, 3, level, 5);
         }).Printed;
-        Assert.Contains(HALL + "10 (reviewer, 10)", reviewer);
-        Assert.DoesNotContain(HALL + "11", reviewer);
+        Assert.Contains(Submitted(10, "reviewer"), reviewer);
+        Assert.DoesNotContain("_11 (", reviewer);
         string doctoral = Session.InLevel(1, 1, prefs =>
         {
             for (int level = 11; level <= 20; level++) prefs.SetLevelPlaythrough(1, 1, level, 20);
         }).Printed;
-        Assert.Contains(HALL + "11 (masteral, 11)", doctoral);
-        Assert.Contains(HALL + "12 (doctoral, 12)", doctoral);
+        Assert.Contains(Submitted(11, "masteral"), doctoral);
+        Assert.Contains(Submitted(12, "doctoral"), doctoral);
     }
 
     [Fact]
