@@ -155,8 +155,9 @@ public class Player
         {
             case "Splash":
                 Camera("Main Camera");
-                var manager = new GameObject("Game Manager");
-                manager.AddComponent<GameMgr>();
+                GameMgr manager = new GameObject("Game Manager").AddComponent<GameMgr>();
+                manager.buttonClickedSFX = Resources.Load("Audio/SFX/Button Click") as AudioClip;
+                manager.gameBGM = Resources.Load("Audio/BGM/Game BGM") as AudioClip;
                 SetUpAchievementManager();
                 var splash = new GameObject("Splash");
                 splash.transform.position = new Vector3(0, -9000, 0);

@@ -16,6 +16,8 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
+        internal static readonly List<MonoBehaviour> awakeAfterSetup = new List<MonoBehaviour>();
+        internal static bool settingUp;
         internal static string pendingLevel;
         internal static int frame, bootFrame;
         internal static readonly List<Touch> touches = new List<Touch>();
@@ -51,7 +53,17 @@ namespace UnityEngine
             touches.Clear(); keysDown.Clear(); taps.Clear(); GuiLabels.Clear(); PlayedClips.Clear();
             pendingLevel = null; bootFrame = frame; QuitRequested = false; Activity.Current = new Activity();
             Application.loadedLevelName = scene;
+            SetUp(scene);
+        }
+
+        /// <summary>The scene's objects wake once all of them are set up, as when the engine loads a scene.</summary>
+        static void SetUp(string scene)
+        {
+            settingUp = true;
             SceneSetup(scene);
+            settingUp = false;
+            foreach (MonoBehaviour b in awakeAfterSetup) Send(b, "Awake");
+            awakeAfterSetup.Clear();
         }
 
         public static void Tap(GameObject target) { taps.Add(target); }
@@ -103,7 +115,7 @@ namespace UnityEngine
             pendingLevel = null;
             foreach (GameObject o in objects.Where(o => o.transform.parent == null && !o.keptOnLoad).ToList()) DestroyNow(o);
             Application.loadedLevelName = level;
-            SceneSetup(level);
+            SetUp(level);
             foreach (MonoBehaviour b in Live()) Send(b, "OnLevelWasLoaded");
         }
 

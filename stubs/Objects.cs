@@ -151,7 +151,11 @@ namespace UnityEngine
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             Engine.MakeListsEmpty(component);
-            if (inScene && component is MonoBehaviour) Engine.Send(component, "Awake");
+            if (inScene && component is MonoBehaviour behaviour)
+            {
+                if (Engine.settingUp) Engine.awakeAfterSetup.Add(behaviour);
+                else Engine.Send(behaviour, "Awake");
+            }
             return component;
         }
 

@@ -108,16 +108,21 @@ public class OptionsTests
     public void SoundTogglesAreSavedAppliedAndShownOnTheNextRun()
     {
         var game = Session.AtMainMenu();
+        Assert.Equal(new[] { "Game BGM" }, Engine.PlayedClips);
         game.Run("click Options Button");
         Assert.True(Toggle("SFX Toggle Button").isChecked);
         game.Run("click SFX Toggle Button", "click BGM Toggle Button");
         var prefs = new PlayerPrefsMgr();
         Assert.True(prefs.isSFXMute && prefs.isBGMMute);
         Assert.All(GameManagerSounds(), sound => Assert.True(sound.mute));
+        Engine.PlayedClips.Clear();
+        game.Run("click No Button");
+        Assert.Empty(Engine.PlayedClips);
 
         var nextRun = new Session(nextRun: true);
-        Assert.All(GameManagerSounds(), sound => Assert.True(sound.mute));
-        nextRun.Run("wait 3");
+        nextRun.Run("wait 3", "click Play Button");
+        Assert.Empty(Engine.PlayedClips);
+        nextRun.Run("key escape");
         Assert.False(Toggle("SFX Toggle Button").isChecked);
         Assert.False(Toggle("BGM Toggle Button").isChecked);
     }
@@ -125,9 +130,13 @@ public class OptionsTests
     [Fact]
     public void DotsSoundTheirClipsInTurnUnlessSoundIsMuted()
     {
-        Session.InLevel(1, 1).Run(Session.Solution(1, 1));
+        var game = Session.InLevel(1, 1);
+        Engine.PlayedClips.Clear();
+        game.Run(Session.Solution(1, 1));
         Assert.Equal(new[] { "1", "2", "3" }, Engine.PlayedClips);
-        Session.InLevel(1, 1, prefs => prefs.isSFXMute = true).Run(Session.Solution(1, 1));
+        game = Session.InLevel(1, 1, prefs => prefs.isSFXMute = true);
+        Engine.PlayedClips.Clear();
+        game.Run(Session.Solution(1, 1));
         Assert.Empty(Engine.PlayedClips);
     }
 
