@@ -1,6 +1,5 @@
 // Stand-in for the game engine's player loop and its statics (Time, Input, Screen, Application, GUI, Debug, Physics, SystemInfo); the host drives it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
