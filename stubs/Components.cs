@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         readonly Vector3[] m_positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
     }
 
     public class Material : Object
@@ -134,12 +133,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float spread, panLevel = 1f;
         public bool playOnAwake = true, loop, mute;
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = clip != null;
-            if (isPlaying && !mute) Engine.PlayedClips.Add(clip.name);
+            if (clip != null && !mute) Engine.PlayedClips.Add(clip.name);
         }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
