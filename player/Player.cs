@@ -44,14 +44,13 @@ public class Player
                 break;
             case "load": Application.LoadLevel(argument); break;
             case "drag":
-                List<Vector2> points = argument.Split('>').Select(p => Point(p.Trim())).ToList();
-                if (points.Contains(new Vector2(float.NaN, float.NaN))) return true;
-                Drag(points);
+                List<Vector2?> points = argument.Split('>').Select(p => Point(p.Trim())).ToList();
+                if (points.Contains(null)) return true;
+                Drag(points.Select(p => p.Value).ToList());
                 break;
             default: m_output.WriteLine("unknown command " + words[0]); return true;
         }
-        Frames(1);
-        Frames(FRAMES_PER_SECOND);
+        Frames(1 + FRAMES_PER_SECOND);
         return !Engine.QuitRequested;
     }
 
@@ -71,8 +70,7 @@ public class Player
             Touch(TouchPhase.Moved, points[i - 1], middle);
             Touch(TouchPhase.Moved, middle, points[i]);
         }
-        Engine.SetTouch(new Touch { phase = TouchPhase.Ended, position = points[points.Count - 1] });
-        Engine.RunFrame();
+        Touch(TouchPhase.Ended, points[points.Count - 1], points[points.Count - 1]);
         Engine.ReleaseTouch();
     }
 
@@ -83,7 +81,7 @@ public class Player
     }
 
     /// <summary>A point is an on-screen object's name or "x,y" in screen pixels.</summary>
-    Vector2 Point(string point)
+    Vector2? Point(string point)
     {
         string[] xy = point.Split(',');
         if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
@@ -93,7 +91,7 @@ public class Player
         if (target == null)
         {
             m_output.WriteLine("no " + point + " on screen");
-            return new Vector2(float.NaN, float.NaN);
+            return null;
         }
         Vector3 screen = Cameras().First(c => c.Sees(target.transform.position)).WorldToScreenPoint(target.transform.position);
         return new Vector2(screen.x, screen.y);

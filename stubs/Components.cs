@@ -138,14 +138,6 @@ namespace UnityEngine
             if (clip != null && !mute) Engine.PlayedClips.Add(clip.name);
         }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-            var oneShot = new GameObject("One shot audio");
-            oneShot.transform.position = position;
-            AudioSource source = oneShot.AddComponent<AudioSource>();
-            source.clip = clip;
-            source.Play();
-            Destroy(oneShot);
-        }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { new AudioSource { clip = clip }.Play(); }
     }
 }
