@@ -121,6 +121,7 @@ public class Player
             m_output.WriteLine("  " + o.name
                 + (text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text.Replace("\n", string.Empty) + "\"" : string.Empty)
                 + (o.renderer.Shows != string.Empty ? " [" + o.renderer.Shows + "]" : string.Empty)
+                + o.renderer.ShowsColor
                 + (button != null && !button.enabled ? " (disabled)" : string.Empty));
         }
         foreach (string label in Engine.GuiLabels) m_output.WriteLine("  " + label);
@@ -199,27 +200,27 @@ public class Player
         }
     }
 
-    /// <summary>The achievement manager with the panel its fields name: camera, group with the exit button, backdrop.</summary>
+    /// <summary>The achievement manager with the panel its fields name: the camera, which scrolls, holding the group with the exit button and the backdrop.</summary>
     static void SetUpAchievementManager()
     {
         var manager = new GameObject("Achievement Manager");
         manager.transform.position = new Vector3(0, -9000, 0);
         manager.AddComponent<Achievements>();
         manager.AddComponent<PopulateAchievements>();
-        DisplayAchievements display = manager.AddComponent<DisplayAchievements>();
         AchievementManager achievementManager = manager.AddComponent<AchievementManager>();
         var camera = new GameObject("ACH_CAMERA");
         camera.transform.parent = manager.transform;
         camera.transform.localPosition = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>();
         achievementManager.m_CAMERA = camera.AddComponent<UICamera>();
+        DisplayAchievements display = camera.AddComponent<DisplayAchievements>();
         var group = new GameObject("ACH_GROUP");
-        group.transform.parent = manager.transform;
-        group.transform.localPosition = Vector3.zero;
+        group.transform.parent = camera.transform;
+        group.transform.localPosition = new Vector3(0, 0, 0.5f);
         achievementManager.m_GROUP = group.AddComponent<UIGroup>();
         achievementManager.m_EXIT = Button("ACH_Exit", group.transform, 0.75f, 1.45f).GetComponent<UIButton>();
         var backdrop = new GameObject("ACH_BG");
-        backdrop.transform.parent = manager.transform;
+        backdrop.transform.parent = camera.transform;
         backdrop.transform.localPosition = new Vector3(0, 0, 2);
         backdrop.AddComponent<Renderer>();
         achievementManager.m_BG = backdrop.AddComponent<UIImage>();

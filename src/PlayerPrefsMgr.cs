@@ -325,8 +325,8 @@ class PlayerPrefsMgr
 
     public float GetLevelBestTime(int p_accountID, int p_world, int p_level)
     {
-        // A level with no saved time reports a best time of 10.0.
-        return PlayerPrefs.GetFloat(ACCOUNT + p_accountID + WORLD + p_world + LEVEL + p_level + BEST_TIME, 10.0f);
+        // A level with no saved time reports a best time larger than any real time.
+        return PlayerPrefs.GetFloat(ACCOUNT + p_accountID + WORLD + p_world + LEVEL + p_level + BEST_TIME, float.MaxValue);
     }
 
     public void SetLevelBestTime(int p_accountID, int p_world, int p_level, float p_bestTime)

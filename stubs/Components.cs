@@ -27,6 +27,16 @@ namespace UnityEngine
         {
             get { return m_material == null ? string.Empty : m_material.mainTexture != null ? m_material.mainTexture.name : m_material.name; }
         }
+
+        /// <summary>The material's red, green and blue, as " (r, g, b)", when they aren't white.</summary>
+        public string ShowsColor
+        {
+            get
+            {
+                if (m_material == null || new Color(m_material.color.r, m_material.color.g, m_material.color.b) == Color.white) return string.Empty;
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.#}, {1:0.#}, {2:0.#})", m_material.color.r, m_material.color.g, m_material.color.b);
+            }
+        }
     }
 
     public class LineRenderer : Renderer

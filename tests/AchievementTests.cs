@@ -97,9 +97,16 @@ public class AchievementTests
         Assert.Contains("Title[0] \"" + Session.Text(12) + "\"", rows);
         Assert.Contains("Description[0] \"" + Session.Text(25) + "\"", rows);
         Assert.DoesNotContain("Title[9]", rows);
-        Assert.Contains("Title[9]", game.Run("drag 160,10 > 160,470", "drag 160,10 > 160,470", "show"));
+        string[] toLastRow = { "drag 160,10 > 160,470", "drag 160,10 > 160,470", "drag 160,10 > 160,470", "show" };
+        string scrolled = game.Run(toLastRow);
+        Assert.Contains("Title[11]", scrolled);
+        Assert.Contains("ACH_Exit", scrolled);
         Assert.StartsWith("Main Menu\n", game.Run("click ACH_Exit", "show"));
         Assert.Contains("Button Click", Engine.PlayedClips);
+        string again = game.Run("load Achievement Screen", "show");
+        Assert.Contains("ACH_Exit", again);
+        Assert.Contains("ACH_BG", again);
+        Assert.Contains("Title[11]", game.Run(toLastRow));
     }
 
     [Fact]

@@ -7,16 +7,20 @@ public class PlayTests
     public void SolvingALevelOpensTheWinDialogUnlocksTheNextAndKeepsTheBestTime()
     {
         var game = Session.InLevel(1, 1);
-        Assert.Contains("  Next Level Button\n", game.Run(Session.Solution(1, 1), "show"));
+        Assert.Contains("  Next Level Button\n", game.Run("drag Node B > Node C", "wait 12", "drag Node C > Node A", "show"));
         var prefs = new PlayerPrefsMgr();
         Assert.False(prefs.GetLevelIsLocked(1, 1, 2));
         Assert.Equal(1, prefs.GetLevelPlaythrough(1, 1, 1));
-        float best = prefs.GetLevelBestTime(1, 1, 1);
-        Assert.Equal(Session.Puzzle.puzzleFinishTime, best);
+        Assert.True(Session.Puzzle.puzzleFinishTime > 10);
+        Assert.Equal(Session.Puzzle.puzzleFinishTime, prefs.GetLevelBestTime(1, 1, 1));
+
+        game.Run("click Go To Level Select Button", "click Level Button 1-1", Session.Solution(1, 1));
+        float best = Session.Puzzle.puzzleFinishTime;
+        Assert.Equal(best, prefs.GetLevelBestTime(1, 1, 1));
 
         game.Run("click Go To Level Select Button", "click Level Button 1-1", "drag Node B", "wait 2", Session.Solution(1, 1));
         Assert.True(Session.Puzzle.puzzleFinishTime > best);
-        Assert.Equal(2, prefs.GetLevelPlaythrough(1, 1, 1));
+        Assert.Equal(3, prefs.GetLevelPlaythrough(1, 1, 1));
         Assert.Equal(best, prefs.GetLevelBestTime(1, 1, 1));
     }
 
@@ -57,12 +61,11 @@ public class PlayTests
     public void HintTintsTheHintDotForTwoSeconds()
     {
         var game = Session.InLevel(1, 1);
-        Node hint = Session.Puzzle.hintNode;
-        Assert.Equal(Color.green, hint.renderer.material.color);
-        game.Run("click Hint Button");
-        Assert.Equal(Color.cyan, hint.renderer.material.color);
-        game.Run("wait 2");
-        Assert.Equal(Color.green, hint.renderer.material.color);
+        Assert.Contains("  Node B (0, 1, 0)\n", game.Screen());
+        string hinted = game.Run("click Hint Button", "show");
+        Assert.Contains("  Node B (0, 1, 1)\n", hinted);
+        Assert.Contains("  Node A (0, 1, 0)\n", hinted);
+        Assert.Contains("  Node B (0, 1, 0)\n", game.Run("wait 2", "show"));
     }
 
     [Fact]
@@ -116,12 +119,11 @@ public class PuzzleRuleTests
     public void ATeleportDotSendsTheLineOnToItsTarget()
     {
         var game = Session.InLevel(3, 11);
+        Assert.Contains("  Node D (1, 0, 0)\n", game.Screen());
         string screen = game.Run("drag Node B > Node C > Node D > Node B", "show");
         Assert.Equal(new[] { "Node B", "Node C", "Node D", "Node A", "Node B" }, Session.Puzzle.nodeHistory.ConvertAll(n => n.name));
         Assert.Contains("Edge AB [Line Renderer Blue]", screen);
         Assert.Contains("Edge BD [Line Renderer Blue]", screen);
-        Color teleport = GameObject.Find("Node D").renderer.material.color;
-        Assert.True(teleport.r > 0.9f && teleport.g < 0.1f && teleport.b == 0);
     }
 
     [Fact]

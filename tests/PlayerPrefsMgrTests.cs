@@ -9,7 +9,7 @@ public class PlayerPrefsMgrTests
         PlayerPrefs.DeleteAll();
         var prefs = new PlayerPrefsMgr();
         Assert.True(prefs.GetLevelIsLocked(1, 1, 1));
-        Assert.Equal(10f, prefs.GetLevelBestTime(1, 1, 1));
+        Assert.Equal(float.MaxValue, prefs.GetLevelBestTime(1, 1, 1));
         Assert.True(prefs.GetAchievementIsLocked(12));
         Assert.True(prefs.GetRankisSent(1));
         Assert.Equal("EMPTY", prefs.GetRankName(10));
