@@ -28,6 +28,14 @@ public class LocalizationTests
     }
 
     [Fact]
+    public void ADialogShowsTheTextOfTheLocalesLanguage()
+    {
+        var game = Session.AtMainMenu("fr_FR.UTF-8");
+        Assert.Equal("Français", Strings.GetString(0));
+        Assert.Contains("Message \"" + Strings.GetString(51) + "\"", game.Run("click Exit Button", "show"));
+    }
+
+    [Fact]
     public void WrapTextBreaksAtSpacesInEnglishAndCutsWideScriptsHard()
     {
         new Session();
