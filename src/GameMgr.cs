@@ -451,7 +451,8 @@ public class GameMgr : MonoBehaviour
 		    for (int i = p_lineLength; i < p_text.Length; i += p_lineLength) 
 			{
 		        int index = p_text.LastIndexOf(" ", i);
-		        if (index >= 0) 
+		        // The space kept at the start of the line is no place for a new break.
+		        if (index > i - p_lineLength + 1) 
 				{
 		            // The space stays at the start of the next line, so wrapped English lines
 		            // begin with a space.
@@ -986,7 +987,7 @@ public class GameMgr : MonoBehaviour
 				
 				// The survival clock starts only on the first puzzle, so the finish time covers
 				// the whole run.
-				if(m_currentLevel == 1)
+				if(m_currentLevel == 1 && m_currentWorld == 1)
 				{
 					m_survivalStartTimeStamp = Time.time;
 				}
@@ -1338,10 +1339,10 @@ public class GameMgr : MonoBehaviour
 			    st = NetworkManager.GetInstance().leaderboardString;
 			    if(st != null)
 			    {
-			        // The leaderboard string is '|'-separated, with entries read as triples: the
-			        // field after each third separator is the name, and the one after that is the
-			        // score. The cap of 30 limits it to 10 entries, which matches the arrays. For
-			        // example, "|a|Bob|12|b|Ann|9" gives Bob 12 and Ann 9.
+			        // The leaderboard string is '|'-separated, with entries read as triples: each
+			        // field follows a separator, an id first, then the name, then the score. The cap
+			        // of 30 limits it to 10 entries, which matches the arrays, and an unfinished
+			        // triple is left out. For example, "|a|Bob|12|b|Ann|9" gives Bob 12 and Ann 9.
 			        size = st.Split('|').Length - 1;
 			        if(size > 30)
 			        {
@@ -1349,11 +1350,11 @@ public class GameMgr : MonoBehaviour
 			        }
 					
 					int ctr1 = 0;
-			        for(int i = 0; i < size; i += 3)
+			        for(int i = 0; i + 3 <= size; i += 3)
 			        {
 						
-						playerNameList[ctr1] = st.Split('|')[i + 1];
-			            scoreList[ctr1] = st.Split('|')[i + 2];
+						playerNameList[ctr1] = st.Split('|')[i + 2];
+			            scoreList[ctr1] = st.Split('|')[i + 3];
 						ctr1++;
 			        }
 			    }
@@ -1383,16 +1384,17 @@ public class GameMgr : MonoBehaviour
 	/// <summary>
 	/// Called every 0.1 s. This uploads unsent local ranks 1 through 10 one at a time while logged
 	/// in, marks each one sent, and gives up on a rank after 100 calls (about 10 s) without
-	/// progress. After rank 10 it logs out and stops.
+	/// progress. After rank 10 it logs out, goes back to rank 1 and stops.
 	/// </summary>
 	private void SendRankingToGlobalServer()
 	{
 		if(m_rankCtr > 10)
 		{
 			m_connectCtr = 0;
-			m_rankCtr = 0;
+			m_rankCtr = 1;
 			NetworkManager.GetInstance().Logout();
 			CancelInvoke("SendRankingToGlobalServer");
+			return;
 		}
 		
 		// The status string's first character holds the state code, as the case labels show.
@@ -1447,8 +1449,8 @@ public class GameMgr : MonoBehaviour
 			
 			if(m_currentDialogType == DialogType.INPUT_NAME_DIALOG)
 			{
-				// The selected name character blinks every 0.5 s and is redrawn from its index, so
-				// Up and Down changes appear on the next blink.
+				// The selected name character blinks every 0.5 s and is redrawn from its index. Up
+				// and Down redraw it at once, so a slot left or confirmed soon after keeps its letter.
 				if(Time.time - m_inputNameTimeStamp > INPUT_NAME_FLASH_INTERVAL)
 				{
 					m_currentInputNameCharacter.text = ALPHABET
@@ -1717,6 +1719,8 @@ public class GameMgr : MonoBehaviour
 				{
 					m_characterIndexes[m_currentInputNameCharacterIndex] += 1;
 				}
+				m_currentInputNameCharacter.text = ALPHABET
+					[m_characterIndexes[m_currentInputNameCharacterIndex]].ToString();
 			}
 			else if(buttonName == "Input Name Down Button")
 			{
@@ -1728,6 +1732,8 @@ public class GameMgr : MonoBehaviour
 				{
 					m_characterIndexes[m_currentInputNameCharacterIndex] -= 1;
 				}
+				m_currentInputNameCharacter.text = ALPHABET
+					[m_characterIndexes[m_currentInputNameCharacterIndex]].ToString();
 				
 			}
 			else if(buttonName == "Input Name Left Button")

@@ -76,9 +76,12 @@ public class Node : MonoBehaviour
 
         // The hint tint lasts SHOW_HINT_DURATION seconds from ShowHint; the early return keeps the
         // other tints from starting over it.
-        if(m_isShowHint && (Time.time - m_timeStamp) < SHOW_HINT_DURATION && transform.renderer.material.color != Color.cyan)
+        if(m_isShowHint && (Time.time - m_timeStamp) < SHOW_HINT_DURATION)
         {
-            iTween.ColorTo(gameObject, Color.cyan, SHOW_HINT_COLOR_TRANSITION_DURATION);
+            if(transform.renderer.material.color != Color.cyan)
+            {
+                iTween.ColorTo(gameObject, Color.cyan, SHOW_HINT_COLOR_TRANSITION_DURATION);
+            }
             return;
         }
         

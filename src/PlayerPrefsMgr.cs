@@ -172,10 +172,14 @@ class PlayerPrefsMgr
                     SetRankName(j + 1, rankingNames[j]);
                     SetRankScore(j + 1, rankingScores[j]);
                 }
+                // The isSent flags move down with their entries, from the bottom up so that
+                // none is overwritten before it is copied.
+                for (int j = MAX_RANKS; j >= i; j--)
+                {
+                    SetRankisSent(j + 1, GetRankisSent(j));
+                }
                 SetRankName(i, p_name);
                 SetRankScore(i, p_score);
-                // Only name and score are shifted. The isSent flags stay under their old rank
-                // numbers.
                 SetRankisSent(i,false);
 
                 return;

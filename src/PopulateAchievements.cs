@@ -152,12 +152,13 @@ public class PopulateAchievements : MonoBehaviour {
 					// of the new line.
 					int spaceIndex = p_text.LastIndexOf(" ", i);
 					
-					if (spaceIndex >= 0)
+					// The space kept at the start of the line is no place for a new break.
+					if (spaceIndex > i - p_lineLength + 1)
 					{
 	                	p_text = p_text.Substring(0, spaceIndex) + "\n" + p_text.Substring(spaceIndex, p_text.Length - spaceIndex);
 						// The loop restarts counting from the break, so a line is at most about 40
-						// characters. If no space is found before i, the text is left unbroken
-						// there.
+						// characters. If no space past the line's start is found before i, the text
+						// is left unbroken there.
 						i = spaceIndex;
 					}
 				}

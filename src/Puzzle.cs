@@ -168,8 +168,8 @@ public class Puzzle : MonoBehaviour
         // Completion is checked before touch input, so a survival fail is seen the frame after the
         // line stops.
         CheckCompeletion();
- 		// Reads the first touch every frame without checking Input.touchCount first.
- 		if(Input.GetTouch(0).phase == TouchPhase.Stationary || Input.GetTouch(0).phase == TouchPhase.Moved)
+ 		// With no finger on the screen there is no first touch to read, and the line is lifted.
+ 		if(Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Stationary || Input.GetTouch(0).phase == TouchPhase.Moved))
         {
             RaycastHit[] l_hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.GetTouch(0).position));
             if(l_hits.Length > 0)

@@ -29,8 +29,10 @@ public sealed class notification
     public void setDebugLevel(int p_level)
     {
         // Builds a new Java object on each call, bound to the current activity.
-        AndroidJavaObject m_fnObj = new AndroidJavaObject("com.teldetra.tools.notifications.PushNotification", m_javaMainObj);
-        m_fnObj.Call("setDebugLevel", p_level);
+        using (AndroidJavaObject m_fnObj = new AndroidJavaObject("com.teldetra.tools.notifications.PushNotification", m_javaMainObj))
+        {
+            m_fnObj.Call("setDebugLevel", p_level);
+        }
     }
 
 	
@@ -58,8 +60,10 @@ public sealed class notification
                 }
          }
 
-        AndroidJavaObject m_fnObj = new AndroidJavaObject("com.teldetra.tools.notifications.PushNotification",m_javaMainObj);
-        m_fnObj.Call("requestPush", SystemInfo.deviceUniqueIdentifier, p_gameId, accountName);
+        using (AndroidJavaObject m_fnObj = new AndroidJavaObject("com.teldetra.tools.notifications.PushNotification",m_javaMainObj))
+        {
+            m_fnObj.Call("requestPush", SystemInfo.deviceUniqueIdentifier, p_gameId, accountName);
+        }
 	}
 
 }

@@ -12,7 +12,7 @@ public class NetworkManager
     char m_status = '0';
     int m_id;
 
-    /// <summary>The leaderboard as RequestLeaderboards last gave it: "rank|name|score|rank|name|score…", best first.</summary>
+    /// <summary>The leaderboard as RequestLeaderboards last gave it: "|rank|name|score|rank|name|score…", best first.</summary>
     public string leaderboardString = string.Empty;
 
     public static NetworkManager GetInstance()
@@ -34,9 +34,9 @@ public class NetworkManager
 
     public void RequestLeaderboards()
     {
-        leaderboardString = string.Join("|", m_leaderboard
+        leaderboardString = string.Concat(m_leaderboard
             .OrderByDescending(e => int.Parse(e.score, CultureInfo.InvariantCulture))
-            .Select((e, i) => (i + 1) + "|" + e.name + "|" + e.score));
+            .Select((e, i) => "|" + (i + 1) + "|" + e.name + "|" + e.score));
     }
 
     public AdManager GetAdManager() { return m_adManager; }

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,9 @@ public class LocalizationTests
         new Session();
         Assert.Equal("aaaa\n bbbb\n cccc", GameMgr.WrapText("aaaa bbbb cccc", 6));
         Assert.Equal("aaaaaaaaaa", GameMgr.WrapText("aaaaaaaaaa", 6));
+        var longWord = Task.Run(() => GameMgr.WrapText("aa bbbbbbbb cc", 6));
+        Assert.True(longWord.Wait(5000));
+        Assert.Equal("aa\n bbbbbbbb\n cc", longWord.Result);
         new Session("ja_JP.UTF-8");
         Assert.Equal(new string('a', 16) + "\n" + new string('b', 4), GameMgr.WrapText(new string('a', 16) + new string('b', 4), 28));
     }

@@ -30,6 +30,10 @@ public class PlayerPrefsMgrTests
         Assert.Equal(new[] { null, "NINE", "SEVEN", "FIVE", "EMPTY" }, prefs.GetRankingNames()[0..5]);
         Assert.Equal(new[] { 0, 9, 7, 5, 0 }, prefs.GetRankingScores()[0..5]);
         Assert.False(prefs.GetRankisSent(2));
+        prefs.SetRankisSent(3, true);
+        prefs.RegisterToRanking("EIGHT", 8);
+        Assert.False(prefs.GetRankisSent(3));
+        Assert.True(prefs.GetRankisSent(4));
         for (int score = 10; score < 20; score++) prefs.RegisterToRanking("HIGH", score);
         Assert.False(prefs.CheckForRanking(10));
         Assert.True(prefs.CheckForRanking(11));

@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class SurvivalTests
@@ -21,7 +22,9 @@ public class SurvivalTests
         Assert.Contains("Go To Main Menu Button (disabled)", over);
         Assert.Contains("Character 1 \"A\"", over);
 
-        string ranked = game.Run("click Input Name Up Button", "click Input Name Right Button", "wait 1", "click Confirm Input Name Button", "show");
+        Engine.Tap(GameObject.Find("Input Name Up Button"));
+        Engine.RunFrame();
+        string ranked = game.Run("click Input Name Right Button", "wait 1", "click Confirm Input Name Button", "show");
         Assert.Contains("game hall score 1 (High Score, 0)", ranked);
         Assert.Contains("Rank 1 Name \"BA\"", ranked);
         Assert.Contains("Rank 1 Score \"1\"", ranked);
