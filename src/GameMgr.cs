@@ -625,53 +625,52 @@ public class GameMgr : MonoBehaviour
 		switch(m_currentDialogType)
 		{
 		case DialogType.EXIT_DIALOG: 
-			// Each number is a localization string ID, and 28 is the wrap width in characters that
-			// WrapText works with.
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(51), 28); 
+			// 28 is the wrap width in characters that WrapText works with.
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_QUIT), 28); 
 			break;
 		case DialogType.FEEDBACK_DIALOG: 
 			textMesh.characterSize = 0.015f;
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(64), 28); 
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.MSG_FEEDBACK), 28); 
 			break;
 		case DialogType.MORE_APPS_DIALOG: 
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(66), 28); 
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.TTL_FREEAPP), 28); 
 			break;
 		case DialogType.MORE_APPS_BTN_DIALOG: 
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(65), 28); 
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.MORE_APPS), 28); 
 			break;
 		case DialogType.RATE_APP_DIALOG: 
 			textMesh.characterSize = 0.016f;
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(69), 28); 
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.TXT_RATE), 28); 
 			break;
 		case DialogType.RESET_DIALOG: 
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(63), 28); 
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.MSG_POPUP_5), 28); 
 			break;
 		case DialogType.GAME_OVER_SURVIVAL_DIALOG: 
 			// "(X)" in the localized text is the placeholder for the survival score.
-			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(47).Replace("(X)", m_currentSurvivalScore.ToString()), 28); 
+			textMesh.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_SCORE_MSG).Replace("(X)", m_currentSurvivalScore.ToString()), 28); 
 			break;
 		case DialogType.TUTORIAL_POPUP:
 			foreach(TextMesh t in textMeshes)
 			{
 				if(t.transform.name == "Hint Tutorial Text")
 				{
-					t.text = WrapText(Game.GetLocalizationManager().GetString(41), 28-4);
+					t.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_MECHANIC_2), 28-4);
 				}
 				else if(t.transform.name == "Two Pass Tutorial Text")
 				{
-					t.text = WrapText(Game.GetLocalizationManager().GetString(42), 28);
+					t.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_MECHANIC_3), 28);
 				}
 				else if(t.transform.name == "Teleport Tutorial Text")
 				{
-					t.text = WrapText(Game.GetLocalizationManager().GetString(44), 28);
+					t.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_MECHANIC_5), 28);
 				}
 				else if(t.transform.name == "One Directional Tutorial Text")
 				{
-					t.text = WrapText(Game.GetLocalizationManager().GetString(43), 28+7);
+					t.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_MECHANIC_4), 28+7);
 				}
 				else if(t.transform.name == "Reset Tutorial Text")
 				{
-					t.text = WrapText(Game.GetLocalizationManager().GetString(45), 28-4);
+					t.text = WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.IG_MECHANIC_6), 28-4);
 				}
 				else if(t.transform.name == "Tap To Continue")
 				{
@@ -1121,7 +1120,7 @@ public class GameMgr : MonoBehaviour
 				
 				GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_1", new string[]{"Quick eye","1"});
 				
-				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(12), "Textures/New UI/Images/Achievements/quickEye"));
+				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1), "Textures/New UI/Images/Achievements/quickEye"));
 			}
 			
 			if(m_currentPuzzle.GetComponent<Puzzle>().puzzleFinishTime <= 40)
@@ -1132,7 +1131,7 @@ public class GameMgr : MonoBehaviour
 					
 					GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_2", new string[]{"Quick mind","2"});
 					
-					StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(13), "Textures/New UI/Images/Achievements/quickMind"));
+					StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_2), "Textures/New UI/Images/Achievements/quickMind"));
 				}
 				
 				if(m_currentPuzzle.GetComponent<Puzzle>().puzzleFinishTime <= 30)
@@ -1143,7 +1142,7 @@ public class GameMgr : MonoBehaviour
 						
 						GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_3", new string[]{"Quick hand","3"});
 						
-						StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(14), "Textures/New UI/Images/Achievements/quickHand"));
+						StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_3), "Textures/New UI/Images/Achievements/quickHand"));
 					}
 				}
 			}
@@ -1158,7 +1157,7 @@ public class GameMgr : MonoBehaviour
 				
 				GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_4", new string[]{"junior solver","4"});
 				
-				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(15), "Textures/New UI/Images/Achievements/juniorSolver"));
+				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_4), "Textures/New UI/Images/Achievements/juniorSolver"));
 			}
 			
 			if(!m_playerPrefsMgr.GetLevelIsLocked(m_currentAccountID, 3, 1))
@@ -1169,14 +1168,14 @@ public class GameMgr : MonoBehaviour
 					
 					GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_5", new string[]{"senior solver","5"});
 					
-					StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(16), "Textures/New UI/Images/Achievements/seniorSolver"));
+					StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_5), "Textures/New UI/Images/Achievements/seniorSolver"));
 				}
 				
 				if(!m_playerPrefsMgr.GetLevelIsLocked(m_currentAccountID, 4, 1))
 				{
 					if(m_playerPrefsMgr.GetAchievementIsLocked(6) == true)
 					{
-						StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(17), "Textures/New UI/Images/Achievements/expertSolver"));
+						StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_6), "Textures/New UI/Images/Achievements/expertSolver"));
 						
 						m_playerPrefsMgr.SetAchievementIsLocked(6, false);
 						
@@ -1195,7 +1194,7 @@ public class GameMgr : MonoBehaviour
 				
 				GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_7", new string[]{"humble","7"});
 				
-				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(18), "Textures/New UI/Images/Achievements/humble"));
+				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_7), "Textures/New UI/Images/Achievements/humble"));
 			}
 			
 			
@@ -1207,7 +1206,7 @@ public class GameMgr : MonoBehaviour
 					
 					GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_8", new string[]{"motivated","8"});
 					
-					StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(19), "Textures/New UI/Images/Achievements/motivated"));
+					StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_8), "Textures/New UI/Images/Achievements/motivated"));
 				}
 			
 				if(m_currentPuzzle.GetComponent<Puzzle>().puzzleTries >= 30)
@@ -1218,7 +1217,7 @@ public class GameMgr : MonoBehaviour
 						
 						GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_9", new string[]{"determined","9"});
 						
-						StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(20), "Textures/New UI/Images/Achievements/determined"));
+						StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_9), "Textures/New UI/Images/Achievements/determined"));
 					}
 				}
 			}
@@ -1256,7 +1255,7 @@ public class GameMgr : MonoBehaviour
 				
 				GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_10", new string[]{"reviewer","10"});
 				
-				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(22), "Textures/New UI/Images/Achievements/reviewer"));
+				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_10), "Textures/New UI/Images/Achievements/reviewer"));
 			}
 		}
 		
@@ -1278,7 +1277,7 @@ public class GameMgr : MonoBehaviour
 				
 				GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_11", new string[]{"masteral","11"});
 				
-				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(23), "Textures/New UI/Images/Achievements/masteral"));
+				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_11), "Textures/New UI/Images/Achievements/masteral"));
 			}
 		}
 		
@@ -1300,7 +1299,7 @@ public class GameMgr : MonoBehaviour
 				
 				GameHall.GetInstance().submitAchievement("com.teldetra.games.crayonpuzzles_12", new string[]{"doctoral","12"});
 				
-				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(24), "Textures/New UI/Images/Achievements/doctoral"));
+				StartCoroutine(ShowAchievementPopUp(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_12), "Textures/New UI/Images/Achievements/doctoral"));
 			}
 		}
 	}

@@ -49,37 +49,37 @@ public class PopulateAchievements : MonoBehaviour {
 	public void SetTitleLocalization()
 	{
 		M_TITLES = new string[MAX_ACHIEVEMENTS];
-		M_TITLES[0] = Game.GetLocalizationManager().GetString(12);
-		M_TITLES[1] = Game.GetLocalizationManager().GetString(13);
-		M_TITLES[2] = Game.GetLocalizationManager().GetString(14);
-		M_TITLES[3] = Game.GetLocalizationManager().GetString(15);
-		M_TITLES[4] = Game.GetLocalizationManager().GetString(16);
-		M_TITLES[5] = Game.GetLocalizationManager().GetString(17);
-		M_TITLES[6] = Game.GetLocalizationManager().GetString(18);
-		M_TITLES[7] = Game.GetLocalizationManager().GetString(19);
-		M_TITLES[8] = Game.GetLocalizationManager().GetString(20);
-		// String 21 (ACHIEVEMENT_TITLE_13) is skipped, so slot 9 takes index 22.
-		M_TITLES[9] = Game.GetLocalizationManager().GetString(22);
-		M_TITLES[10] = Game.GetLocalizationManager().GetString(23);
-		M_TITLES[11] = Game.GetLocalizationManager().GetString(24);
+		M_TITLES[0] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1);
+		M_TITLES[1] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_2);
+		M_TITLES[2] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_3);
+		M_TITLES[3] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_4);
+		M_TITLES[4] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_5);
+		M_TITLES[5] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_6);
+		M_TITLES[6] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_7);
+		M_TITLES[7] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_8);
+		M_TITLES[8] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_9);
+		// ACHIEVEMENT_TITLE_13 is skipped, so slot 9 takes ACHIEVEMENT_TITLE_10.
+		M_TITLES[9] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_10);
+		M_TITLES[10] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_11);
+		M_TITLES[11] = Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_12);
 	}
 	
 	public void SetDescriptionLocalization()
 	{
 		M_DESCRIPTIONS = new string[MAX_ACHIEVEMENTS];
-		M_DESCRIPTIONS[0] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(25), 40);
-		M_DESCRIPTIONS[1] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(26), 40);
-		M_DESCRIPTIONS[2] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(27), 40);
-		M_DESCRIPTIONS[3] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(28), 40);
-		M_DESCRIPTIONS[4] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(29), 40);
-		M_DESCRIPTIONS[5] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(30), 40);
-		M_DESCRIPTIONS[6] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(31), 40);
-		M_DESCRIPTIONS[7] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(32), 40);
-		M_DESCRIPTIONS[8] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(33), 40);
-		// String 34 is skipped in the same way as title 21.
-		M_DESCRIPTIONS[9] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(35), 40);
-		M_DESCRIPTIONS[10] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(36), 40);
-		M_DESCRIPTIONS[11] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(37), 40);
+		M_DESCRIPTIONS[0] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_1), 40);
+		M_DESCRIPTIONS[1] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_2), 40);
+		M_DESCRIPTIONS[2] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_3), 40);
+		M_DESCRIPTIONS[3] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_4), 40);
+		M_DESCRIPTIONS[4] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_5), 40);
+		M_DESCRIPTIONS[5] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_6), 40);
+		M_DESCRIPTIONS[6] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_7), 40);
+		M_DESCRIPTIONS[7] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_8), 40);
+		M_DESCRIPTIONS[8] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_9), 40);
+		// ACHIEVEMENT_DESC_13 is skipped in the same way as its title.
+		M_DESCRIPTIONS[9] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_10), 40);
+		M_DESCRIPTIONS[10] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_11), 40);
+		M_DESCRIPTIONS[11] = PopulateAchievements.WrapText(Game.GetLocalizationManager().GetString(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_12), 40);
 	}
 	
 	/// <summary>
