@@ -1387,7 +1387,7 @@ public class GameMgr : MonoBehaviour
 	/// </summary>
 	private void SendRankingToGlobalServer()
 	{
-		if(m_rankCtr > 10)
+		if(m_rankCtr > PlayerPrefsMgr.MAX_RANKS)
 		{
 			m_connectCtr = 0;
 			m_rankCtr = 1;

@@ -4,8 +4,8 @@ using UnityEngine;
 class PlayerPrefsMgr
 {
     /// <summary>
-    /// Ranks are stored 1-based, from 1 to MAX_RANKS. The ranking arrays below are sized 11 to
-    /// match.
+    /// Ranks are stored 1-based, from 1 to MAX_RANKS. The ranking arrays below are sized
+    /// MAX_RANKS + 1 to match.
     /// </summary>
     public const int MAX_RANKS = 10;    // Max # of ranks (Change this only if you know what you are doing)
     public const int MAX_ACHIEVEMENTS = 13;     // Max # of achievements (Change this only if you know what you are doing)
@@ -228,18 +228,18 @@ class PlayerPrefsMgr
     public bool GetRankisSent(int p_rank)
     {
         // A missing key counts as sent. Within this class only RegisterToRanking writes false.
-        return PlayerPrefs.GetInt(GAME + RANK + p_rank.ToString() + IS_SENT, 1) == 1;
+        return PlayerPrefs.GetInt(GAME + RANK + p_rank.ToString() + IS_SENT, TRUE) == TRUE;
     }
 
     public void SetRankisSent(int p_rank,bool p_isSent)
     {
-        PlayerPrefs.SetInt(GAME + RANK + p_rank.ToString() + IS_SENT, p_isSent? 1:0);
+        PlayerPrefs.SetInt(GAME + RANK + p_rank.ToString() + IS_SENT, p_isSent? TRUE:FALSE);
     }
 
     public string[] GetRankingNames()
     {
         // Index 0 is unused. Ranks fill indices 1 to MAX_RANKS.
-        string[] rankingNamesArray = new string[11];
+        string[] rankingNamesArray = new string[MAX_RANKS + 1];
 
         for (int i = 1; i <= MAX_RANKS; i++)
         {
@@ -251,7 +251,7 @@ class PlayerPrefsMgr
 
    public int[] GetRankingScores()
     {
-        int[] rankingScoresArray = new int[11];
+        int[] rankingScoresArray = new int[MAX_RANKS + 1];
 
         for (int i = 1; i <= MAX_RANKS; i++)
         {

@@ -131,7 +131,7 @@ public class Puzzle : MonoBehaviour
     public Node hintNode;
 
     private AudioSource m_nodeSFXAudioSource;
-    private AudioClip[] m_nodeSFXArray = new AudioClip[22];
+    private AudioClip[] m_nodeSFXArray = new AudioClip[MAX_NODE_SFX];
 
     void Start ()
     {
