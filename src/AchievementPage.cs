@@ -58,7 +58,7 @@ public class AchievementPage : MonoBehaviour
                 break;
         }
 
-        TextMesh tempTextMesh = new TextMesh();
+        TextMesh tempTextMesh;
 
         if (visibleAchievement1)
         {

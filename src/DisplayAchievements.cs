@@ -122,7 +122,7 @@ public class DisplayAchievements : MonoBehaviour {
 					TEXT_TITLE[i].font = FONT_TITLE;
 					TEXT_TITLE[i].renderer.material = FONT_TITLE.material;
 					// A font size of 0 uses the font's own size, and characterSize then scales it.
-					TEXT_TITLE[i].fontSize = (int)0;
+					TEXT_TITLE[i].fontSize = 0;
 					TEXT_TITLE[i].fontStyle = FontStyle.Normal;
 					TEXT_TITLE[i].characterSize = 0.55f;
 					TEXT_TITLE[i].text = PopulateAchievements.ACH_POPULATE.GetAchievementTitle(i);
@@ -133,7 +133,7 @@ public class DisplayAchievements : MonoBehaviour {
 					TEXT_DESCRIPTION[i].name = "Description[" + i + "]";
 					TEXT_DESCRIPTION[i].font = FONT_DESCRIPTION;
 					TEXT_DESCRIPTION[i].renderer.material = FONT_DESCRIPTION.material;
-					TEXT_DESCRIPTION[i].fontSize = (int)0;
+					TEXT_DESCRIPTION[i].fontSize = 0;
 					TEXT_DESCRIPTION[i].fontStyle = FontStyle.Normal;
 					TEXT_DESCRIPTION[i].characterSize = 0.4f;
 					TEXT_DESCRIPTION[i].text = PopulateAchievements.ACH_POPULATE.GetAchievementDescription(i);

@@ -141,7 +141,7 @@ public class _ILocalizedResource_Impl : MonoBehaviour, ILocalizedResource
 	private void SetLanguage()
 	{
 		if(Application.isEditor){
-			m_curLang = (Languages)System.Enum.Parse(typeof(Languages), "EN");
+			m_curLang = Languages.EN;
 			return;
 		}
 		
@@ -165,7 +165,7 @@ public class _ILocalizedResource_Impl : MonoBehaviour, ILocalizedResource
 		try{ 
 			m_curLang = (Languages)System.Enum.Parse(typeof(Languages), curLang.ToUpper());
 		}catch{
-			m_curLang = (Languages)System.Enum.Parse(typeof(Languages), "EN");
+			m_curLang = Languages.EN;
 		}
 	}
 
@@ -209,17 +209,14 @@ public class _ILocalizedResource_Impl : MonoBehaviour, ILocalizedResource
 	public Font getFont(string p_font)
 	{
 		init();		
-		UnityEngine.Object fontObj = null;
 		Font font = null;
 		
 		// Locale Font 
-		fontObj = Resources.Load(RESOURCE_PATH + m_curLang+ "/Fonts/" + p_font, typeof(Font)); 
-		font = fontObj as Font;
+		font = Resources.Load(RESOURCE_PATH + m_curLang+ "/Fonts/" + p_font, typeof(Font)) as Font; 
 		if(font != null){ return font; }
 		
 		// EN Font
-		fontObj = Resources.Load(RESOURCE_PATH + "en/Fonts/" + p_font, typeof(Font));
-		font = fontObj as Font;
+		font = Resources.Load(RESOURCE_PATH + "en/Fonts/" + p_font, typeof(Font)) as Font;
 		if(font != null){ return font; }
 		
 		return font;
