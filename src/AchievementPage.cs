@@ -43,18 +43,18 @@ public class AchievementPage : MonoBehaviour
         //Check if achievement is unlocked
         PlayerPrefsMgr playerPrefsMgr = new PlayerPrefsMgr();
         // English uses its own font. Every other language loads ARIALUNI32 from its own
-        // Localization folder, so that font must exist there or testFont stays null and the text
+        // Localization folder, so that font must exist there or textFont stays null and the text
         // setup below throws.
-        Font testFont = null;
+        Font textFont = null;
  
         //Check Language
         switch (Game.GetLocalizationManager().GetLanguage())
         {
             case "EN":
-                testFont = Resources.Load("Localization/EN/Fonts/NewsCycle-Regular") as Font;
+                textFont = Resources.Load("Localization/EN/Fonts/NewsCycle-Regular") as Font;
                 break;
             default:
-                testFont = Resources.Load("Localization/" + Game.GetLocalizationManager().GetLanguage() + "/Fonts/ARIALUNI32") as Font;
+                textFont = Resources.Load("Localization/" + Game.GetLocalizationManager().GetLanguage() + "/Fonts/ARIALUNI32") as Font;
                 break;
         }
 
@@ -86,18 +86,18 @@ public class AchievementPage : MonoBehaviour
 
             //Set Title text
             tempTextMesh = transform.FindChild("Achievement Title 1").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
+            tempTextMesh.font = textFont;
             // The text renderer takes the font's material so the glyphs are drawn from this font's
             // texture.
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.renderer.material = textFont.material;
             // Titles are drawn larger than descriptions (0.0165 against 0.01).
             tempTextMesh.characterSize = 0.0165f;
             tempTextMesh.text = Game.GetLocalizationManager().GetString(titleIDStringAchievement1);
 
             //Set Desc text
             tempTextMesh = transform.FindChild("Achievement Description 1").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.01f;
             // The description goes through GameMgr.WrapText with 40 so long strings break across
             // lines inside the slot.
@@ -135,15 +135,15 @@ public class AchievementPage : MonoBehaviour
 
             //Set Title text
             tempTextMesh = transform.FindChild("Achievement Title 2").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.0165f;
             tempTextMesh.text = Game.GetLocalizationManager().GetString(titleIDStringAchievement2);
 
             //Set Desc text
             tempTextMesh = transform.FindChild("Achievement Description 2").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.01f;
             tempTextMesh.text = GameMgr.WrapText(Game.GetLocalizationManager().GetString(descriptionIDStringAchievement2), 40);
 
@@ -178,15 +178,15 @@ public class AchievementPage : MonoBehaviour
 
             //Set Title text
             tempTextMesh = transform.FindChild("Achievement Title 3").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.0165f;
             tempTextMesh.text = Game.GetLocalizationManager().GetString(titleIDStringAchievement3);
 
             //Set Desc text
             tempTextMesh = transform.FindChild("Achievement Description 3").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.01f;
             tempTextMesh.text = GameMgr.WrapText(Game.GetLocalizationManager().GetString(descriptionIDStringAchievement3), 40);
         }
@@ -220,15 +220,15 @@ public class AchievementPage : MonoBehaviour
 
             //Set Title text
             tempTextMesh = transform.FindChild("Achievement Title 4").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.0165f;
             tempTextMesh.text = Game.GetLocalizationManager().GetString(titleIDStringAchievement4);
 
             //Set Desc text
             tempTextMesh = transform.FindChild("Achievement Description 4").GetComponent<TextMesh>();
-            tempTextMesh.font = testFont;
-            tempTextMesh.renderer.material = testFont.material;
+            tempTextMesh.font = textFont;
+            tempTextMesh.renderer.material = textFont.material;
             tempTextMesh.characterSize = 0.01f;
             tempTextMesh.text = GameMgr.WrapText(Game.GetLocalizationManager().GetString(descriptionIDStringAchievement4),40);
         }

@@ -90,10 +90,10 @@ public class AchievementPageSwitcher : MonoBehaviour
         UIEvent evt = UIManager.GetInstance().getEvent();
         if(evt != null)
         {
-            object[] o = evt.param as object[];
-            string ObjectName = o[0].ToString();
+            object[] param = evt.param as object[];
+            string buttonName = param[0].ToString();
             //Get user input
-            switch(ObjectName)
+            switch(buttonName)
             {
                 case "Next Achievement Page Button":
                     SwitchPage(SwitchPageDirection.FORWARD);

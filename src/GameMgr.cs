@@ -290,25 +290,25 @@ public class GameMgr : MonoBehaviour
 		
 		foreach(KeyValuePair <string, UIControl> uiControl in UIManager.GetInstance().controls)
 		{
-			char[] splitter = {'/'};
-			char[] splitter2 = {'-'};
+			char[] slash = {'/'};
+			char[] dash = {'-'};
 			if(uiControl.Key.Contains("World Page") && uiControl.Key.Contains("Level Button"))
 			{
 				// Keys with no '/' would throw here, so every key that matches both substrings
 				// must carry a "parent/child" form.
-				string[] split = uiControl.Key.Split(splitter)[1]
+				string[] split = uiControl.Key.Split(slash)[1]
 					.Replace("Level Button ", string.Empty)
-						.Split(splitter2);
+						.Split(dash);
 							
-				int num2;
-				int num;
+				int level;
+				int world;
 				
 				// Buttons whose suffix is not a pair of numbers are skipped, so this never throws
 				// on parsing.
-				if(int.TryParse(split[0], out num) && int.TryParse(split[1], out num2))
+				if(int.TryParse(split[0], out world) && int.TryParse(split[1], out level))
 				{
 					if(m_playerPrefsMgr.GetLevelIsLocked(m_currentAccountID, 
-						int.Parse(split[0]), int.Parse(split[1])))
+						world, level))
 					{
 						UIManager.GetInstance().controls[uiControl.Key].enabled = false;
 					}
@@ -694,22 +694,22 @@ public class GameMgr : MonoBehaviour
 				button.enabled = false;
 			}
 			
-			UIButton[] buttons2 = m_currentScreenButtons.GetComponentsInChildren<UIButton>();
+			UIButton[] screenButtons = m_currentScreenButtons.GetComponentsInChildren<UIButton>();
 			
-			for(int i = 0; i < buttons2.Length; i++)
+			for(int i = 0; i < screenButtons.Length; i++)
 			{
-				buttons2[i].enabled = true;
+				screenButtons[i].enabled = true;
 			}
 			
 			if(Application.loadedLevelName == "Level Select")
 			{
 				foreach(GameObject worldPage in m_worldPages)
 				{
-					UIButton[] buttons3 = worldPage.GetComponentsInChildren<UIButton>();
+					UIButton[] pageButtons = worldPage.GetComponentsInChildren<UIButton>();
 			
-					for(int i = 0; i < buttons3.Length; i++)
+					for(int i = 0; i < pageButtons.Length; i++)
 					{
-						buttons3[i].enabled = true;
+						pageButtons[i].enabled = true;
 					}
 				}
 				LockLevelButtons();
@@ -745,22 +745,22 @@ public class GameMgr : MonoBehaviour
 		{
 			// Open path: the screen and world-page buttons stay disabled while the dialog is up,
 			// so taps cannot reach the UI behind it.
-			UIButton[] buttons2 = m_currentScreenButtons.GetComponentsInChildren<UIButton>();
+			UIButton[] screenButtons = m_currentScreenButtons.GetComponentsInChildren<UIButton>();
 			
-			for(int i = 0; i < buttons2.Length; i++)
+			for(int i = 0; i < screenButtons.Length; i++)
 			{
-				buttons2[i].enabled = false;
+				screenButtons[i].enabled = false;
 			}
 			
 			if(Application.loadedLevelName == "Level Select")
 			{
 				foreach(GameObject worldPage in m_worldPages)
 				{
-					UIButton[] buttons3 = worldPage.GetComponentsInChildren<UIButton>();
+					UIButton[] pageButtons = worldPage.GetComponentsInChildren<UIButton>();
 			
-					for(int i = 0; i < buttons3.Length; i++)
+					for(int i = 0; i < pageButtons.Length; i++)
 					{
-						buttons3[i].enabled = false;
+						pageButtons[i].enabled = false;
 					}
 				}
 			}
@@ -1348,13 +1348,13 @@ public class GameMgr : MonoBehaviour
 			            size = 30;
 			        }
 					
-					int ctr1 = 0;
+					int entryCtr = 0;
 			        for(int i = 0; i + 3 <= size; i += 3)
 			        {
 						
-						playerNameList[ctr1] = st.Split('|')[i + 2];
-			            scoreList[ctr1] = st.Split('|')[i + 3];
-						ctr1++;
+						playerNameList[entryCtr] = st.Split('|')[i + 2];
+			            scoreList[entryCtr] = st.Split('|')[i + 3];
+						entryCtr++;
 			        }
 			    }
 			}
