@@ -15,9 +15,9 @@ public class AchievementTests
         Assert.Contains(Submitted(1, "Quick eye"), solved);
         Assert.Contains(Submitted(2, "Quick mind"), solved);
         Assert.Contains(Submitted(3, "Quick hand"), solved);
-        Assert.Contains("Achievement Text \"" + Session.Text(12) + "\"", solved);
+        Assert.Contains("Achievement Text \"" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1) + "\"", solved);
         Assert.Contains("Achievement Icon [quickEye]", solved);
-        Assert.Contains("Achievement Text \"" + Session.Text(13) + "\"", game.Run("wait 4", "show"));
+        Assert.Contains("Achievement Text \"" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_2) + "\"", game.Run("wait 4", "show"));
         var prefs = new PlayerPrefsMgr();
         Assert.False(prefs.GetAchievementIsLocked(1) || prefs.GetAchievementIsLocked(2) || prefs.GetAchievementIsLocked(3));
 
@@ -77,13 +77,13 @@ public class AchievementTests
         string first = game.Run("click Achievements Button", "show");
         Assert.Contains("Achievement Icon 1 [quickEye]", first);
         Assert.Contains("Achievement Icon 2 [lock]", first);
-        Assert.Contains("Achievement Description 1 \"" + Session.Text(25) + "\"", first);
+        Assert.Contains("Achievement Description 1 \"" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_1) + "\"", first);
         string second = game.Run("click Next Achievement Page Button", "show");
         Assert.Contains("Achievement Icon 2 [expertSolver]", second);
-        Assert.Contains("Achievement Title 2 \"" + Session.Text(17) + "\"", second);
-        Assert.DoesNotContain(Session.Text(12), second);
-        Assert.Contains(Session.Text(24), game.Run("click Next Achievement Page Button", "click Next Achievement Page Button", "show"));
-        Assert.Contains(Session.Text(12), game.Run("click Previous Achievement Page Button", "click Previous Achievement Page Button", "show"));
+        Assert.Contains("Achievement Title 2 \"" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_6) + "\"", second);
+        Assert.DoesNotContain(Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1), second);
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_12), game.Run("click Next Achievement Page Button", "click Next Achievement Page Button", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1), game.Run("click Previous Achievement Page Button", "click Previous Achievement Page Button", "show"));
     }
 
     [Fact]
@@ -94,8 +94,8 @@ public class AchievementTests
         string rows = game.Run("load Achievement Screen", "show");
         Assert.Contains("Icon[0] [unlock]", rows);
         Assert.Contains("Icon[1] [lock]", rows);
-        Assert.Contains("Title[0] \"" + Session.Text(12) + "\"", rows);
-        Assert.Contains("Description[0] \"" + Session.Text(25) + "\"", rows);
+        Assert.Contains("Title[0] \"" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1) + "\"", rows);
+        Assert.Contains("Description[0] \"" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_DESC_1) + "\"", rows);
         Assert.DoesNotContain("Title[9]", rows);
         string[] toLastRow = { "drag 160,10 > 160,470", "drag 160,10 > 160,470", "drag 160,10 > 160,470", "show" };
         string scrolled = game.Run(toLastRow);
@@ -116,7 +116,7 @@ public class AchievementTests
         string added = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("getAchievements");
         string[] lines = added.Split('\n');
         Assert.Equal(12, lines.Length);
-        Assert.Equal("0|" + Session.Text(12) + "|locked", lines[0]);
-        Assert.Equal("9|" + Session.Text(22) + "|locked", lines[9]);
+        Assert.Equal("0|" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_1) + "|locked", lines[0]);
+        Assert.Equal("9|" + Session.Text(_ILocalizedResource_Impl.ACHIEVEMENT_TITLE_10) + "|locked", lines[9]);
     }
 }

@@ -24,7 +24,7 @@ public class MainMenuTests
     {
         var game = Session.AtMainMenu();
         string asked = game.Run("click Exit Button", "show");
-        Assert.Contains("Message \"" + Session.Text(51) + "\"", asked);
+        Assert.Contains("Message \"" + Session.Text(_ILocalizedResource_Impl.IG_QUIT) + "\"", asked);
         Assert.Contains("  Play Button (disabled)", asked);
         string closed = game.Run("click No Button", "show");
         Assert.DoesNotContain("Message", closed);
@@ -38,7 +38,7 @@ public class MainMenuTests
     public void FeedbackOpensTheMailComposer()
     {
         var game = Session.AtMainMenu();
-        Assert.Contains(Session.Text(64), game.Run("click Feedback Button", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.MSG_FEEDBACK), game.Run("click Feedback Button", "show"));
         Assert.Contains("mail to feedback@mail.example", game.Run("click Yes Button"));
     }
 
@@ -46,7 +46,7 @@ public class MainMenuTests
     public void MoreAppsOpensTheStorePageAndTheHallButtonShowsTheGameHall()
     {
         var game = Session.AtMainMenu();
-        Assert.Contains(Session.Text(65), game.Run("click More Apps Button", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.MORE_APPS), game.Run("click More Apps Button", "show"));
         Assert.Contains("open URL https://play.google.com/store/apps/developer?id=", game.Run("click Yes Button"));
         Assert.Contains("game hall shown", game.Run("click DORRITOR Button"));
     }
@@ -55,7 +55,7 @@ public class MainMenuTests
     public void ResetLocksEveryLevelButTheFirstAndReopensTheMenu()
     {
         var game = Session.AtMainMenu(saved: prefs => { prefs.SetLevelIsLocked(1, 1, 5, false); prefs.isFirstRun = false; });
-        Assert.Contains(Session.Text(63), game.Run("click Reset Button", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.MSG_POPUP_5), game.Run("click Reset Button", "show"));
         string menu = game.Run("click Yes Button", "show");
         var prefs = new PlayerPrefsMgr();
         Assert.True(prefs.GetLevelIsLocked(1, 1, 5));
@@ -69,13 +69,13 @@ public class MainMenuTests
     public void ThirdRunOffersMoreAppsAndFifthRunAsksForARating()
     {
         var third = Session.AtMainMenu(saved: prefs => prefs.RunCounter = 2);
-        Assert.Contains(Session.Text(66), third.Run("wait 1", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.TTL_FREEAPP), third.Run("wait 1", "show"));
         Assert.Contains("open URL http://moreapps.example/apps.php?pname=com.example.puzzles", third.Run("click Yes Button"));
         Assert.False(new PlayerPrefsMgr().isFirstRun);
 
         var fifth = Session.AtMainMenu(saved: prefs => prefs.RunCounter = 4);
         string asked = fifth.Run("wait 1", "show");
-        Assert.Contains(Session.Text(69), asked);
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.TXT_RATE), asked);
         Assert.Contains("  Never Rate App Button\n", asked);
         fifth.Run("click Never Rate App Button");
         Assert.True(new PlayerPrefsMgr().isRateAppDone);
@@ -86,8 +86,8 @@ public class MainMenuTests
     public void BackKeyOnTheMenuAsksToExitAndClosesTheDialog()
     {
         var game = Session.AtMainMenu();
-        Assert.Contains(Session.Text(51), game.Run("key escape", "show"));
-        Assert.DoesNotContain(Session.Text(51), game.Run("key escape", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.IG_QUIT), game.Run("key escape", "show"));
+        Assert.DoesNotContain(Session.Text(_ILocalizedResource_Impl.IG_QUIT), game.Run("key escape", "show"));
         Assert.False(Engine.QuitRequested);
     }
 }
@@ -158,8 +158,8 @@ public class OptionsTests
     {
         var game = Session.AtMainMenu();
         string tutorial = game.Run("click Options Button", "click View Tutorial Button", "show");
-        Assert.Contains("Hint Tutorial Text \"" + Session.Text(41) + "\"", tutorial);
-        Assert.Contains("Teleport Tutorial Text \"" + Session.Text(44) + "\"", tutorial);
+        Assert.Contains("Hint Tutorial Text \"" + Session.Text(_ILocalizedResource_Impl.IG_MECHANIC_2) + "\"", tutorial);
+        Assert.Contains("Teleport Tutorial Text \"" + Session.Text(_ILocalizedResource_Impl.IG_MECHANIC_5) + "\"", tutorial);
         string menu = game.Run("click Tutorial Image", "show");
         Assert.DoesNotContain("Tutorial", menu);
         Assert.Contains("  Play Button", menu);

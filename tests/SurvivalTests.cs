@@ -18,7 +18,7 @@ public class SurvivalTests
         Assert.DoesNotContain("Reset Path Button", game.Screen());
         Assert.Contains("  Next Level Button\n", game.Run(Session.Solution(1, 1), "show"));
         string over = game.Run("click Next Level Button", "drag Node A > 10,10", "wait 3", "show");
-        Assert.Contains(Session.Text(47).Replace("(X)", "1"), over);
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.IG_SCORE_MSG).Replace("(X)", "1"), over);
         Assert.Contains("Go To Main Menu Button (disabled)", over);
         Assert.Contains("Character 1 \"A\"", over);
 
@@ -38,7 +38,7 @@ public class SurvivalTests
     {
         var game = InSurvival();
         string over = game.Run("drag Node A > Node B", "wait 1", "show");
-        Assert.Contains(Session.Text(47).Replace("(X)", "0"), over);
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.IG_SCORE_MSG).Replace("(X)", "0"), over);
         Assert.DoesNotContain("Character 1", over);
         Assert.StartsWith("Main Menu\n", game.Run("click Go To Main Menu Button", "show"));
     }
@@ -48,7 +48,7 @@ public class SurvivalTests
     {
         var game = InSurvival();
         Assert.Contains("  Quit Survival Button\n", game.Run("click Pause Button", "show"));
-        Assert.Contains(Session.Text(47).Replace("(X)", "0"), game.Run("click Quit Survival Button", "show"));
+        Assert.Contains(Session.Text(_ILocalizedResource_Impl.IG_SCORE_MSG).Replace("(X)", "0"), game.Run("click Quit Survival Button", "show"));
     }
 
     [Fact]
