@@ -10,9 +10,9 @@ public class LocalizationTests
     public void StringsAreReadByTheirIndex()
     {
         new Session();
-        Assert.Equal("English", Strings.GetString(0));
-        Assert.Contains("(X)", Strings.GetString(47));
-        Assert.NotEqual(Strings.GetString(70), Strings.GetString(71));
+        Assert.Equal("English", Strings.GetString(_ILocalizedResource_Impl.LANGUAGE));
+        Assert.Contains("(X)", Strings.GetString(_ILocalizedResource_Impl.IG_SCORE_MSG));
+        Assert.NotEqual(Strings.GetString(_ILocalizedResource_Impl.LBL_YES), Strings.GetString(_ILocalizedResource_Impl.LBL_NO));
         Assert.Equal("!string-not-found", Strings.GetString(72));
     }
 
@@ -32,8 +32,8 @@ public class LocalizationTests
     public void ADialogShowsTheTextOfTheLocalesLanguage()
     {
         var game = Session.AtMainMenu("fr_FR.UTF-8");
-        Assert.Equal("Français", Strings.GetString(0));
-        Assert.Contains("Message \"" + Strings.GetString(51) + "\"", game.Run("click Exit Button", "show"));
+        Assert.Equal("Français", Strings.GetString(_ILocalizedResource_Impl.LANGUAGE));
+        Assert.Contains("Message \"" + Strings.GetString(_ILocalizedResource_Impl.IG_QUIT) + "\"", game.Run("click Exit Button", "show"));
     }
 
     [Fact]
